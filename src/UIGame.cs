@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class UIGame : MonoBehaviour {
+
+    public void btnGoToMainMenu_click()
+    {
+        SceneManager.LoadScene("MainMenu");
+    }
+}
