@@ -195,7 +195,7 @@ public class EatingBrainsMinigame : MonoBehaviour
         IsMinigameActive = false;
         Skeleton.AnimationState.SetAnimation(0, AnimationsNames.ZombieIdle, true);
         // Closes a mouth left open. The state is End by then, so no brain is counted.
-        ZombieffGameController.Instance.EatingBrainsMinigameController.CloseMouth();
+        ZombieffGameController.Instance.EatingBrainsMinigame.CloseMouth();
     }
 
     public void OpenMouth()

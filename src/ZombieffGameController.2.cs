@@ -1,32 +1,16 @@
 using UnityEngine;
 using Spine.Unity;
-using DG.Tweening;
 using UnityEngine.UI;
 
 /// <summary>
 /// Arbitrates between the two minigames so only one runs at a time.
 /// </summary>
-public class ZombieffGameController : MonoBehaviour
+public partial class ZombieffGameController : MonoBehaviour
 {
-
-    public static ZombieffGameController Instance;
     public MinigameAcidController AcidMinigameController;
     public MinigameEatingBrainsController EatingBrainsMinigameController;
     public SkeletonAnimation Skeleton;
-    public GameObject GOPersiana;
-    public TopBarController TopBarController;
     public AudioSource audioSource;
-
-
-    // Use this for initialization
-    void Awake()
-    {
-        // Static access point used by the UI controller; the last Awake wins.
-        Instance = this;
-
-        GOPersiana.SetActive(true);
-
-    }
 
 
     // Use this for initialization
@@ -34,15 +18,6 @@ public class ZombieffGameController : MonoBehaviour
     {
         Skeleton.AnimationState.SetAnimation(0, AnimationsNames.ZombieIdle, true);
         TopBarController.AnimateSiren();
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Escape))
-        {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
-        }
     }
 
     public void BrainBeginDrag()

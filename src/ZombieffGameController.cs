@@ -4,12 +4,12 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Zombie scene root. It exposes the minigame to the UI and trigger scripts.
 /// </summary>
-public class ZombieffGameController : MonoBehaviour
+public partial class ZombieffGameController : MonoBehaviour
 {
     public static ZombieffGameController Instance;
 
     public TopBarController TopBarController;
-    public EatingBrainsMinigame EatingBrainsMinigameController;
+    public EatingBrainsMinigame EatingBrainsMinigame;
 
     public GameObject Persiana;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Forwards UI events to the game controller singleton.
 /// </summary>
-public class ZombieffUIController : MonoBehaviour
+public partial class ZombieffUIController : MonoBehaviour
 {
     public Animator AnimatorWheel;
 

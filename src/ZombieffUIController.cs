@@ -1,12 +1,14 @@
 using UnityEngine;
 
-public class ZombieffUIController : MonoBehaviour
+public partial class ZombieffUIController : MonoBehaviour
 {
     /// <summary>
     /// Every click restarts the game, even one already running.
     /// </summary>
     public void Plate_Click()
     {
-        ZombieffGameController.Instance.EatingBrainsMinigameController.InitGame();
+        EatingBrainsMinigame plate = ZombieffGameController.Instance.EatingBrainsMinigame;
+        plate.IsMinigameActive = true;
+        plate.InitGame();
     }
 }
