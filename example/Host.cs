@@ -135,14 +135,22 @@ public static class Host
         }
     }
 
+    /// <summary>
+    /// A text, its later lines indented under the component's line.
+    /// </summary>
+    static string Quote(string text)
+    {
+        return "text=\"" + text.Replace("\n", "\n    ") + "\"";
+    }
+
     static string Describe(Component component)
     {
         switch (component)
         {
             case Text text:
-                return "text=\"" + text.text + "\"";
+                return Quote(text.text);
             case InputField field:
-                return "text=\"" + field.text + "\"";
+                return Quote(field.text);
             case Image image:
                 return "fill=" + image.fillAmount.ToString("0.###", CultureInfo.InvariantCulture);
             case RawImage image:
