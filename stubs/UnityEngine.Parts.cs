@@ -139,13 +139,13 @@ namespace UnityEngine.Video
     {
         public string url;
 
-        public bool isPrepared { get; private set; }
-
         public bool isPlaying { get; private set; }
 
+        /// <summary>
+        /// Nothing to load: no video is decoded here.
+        /// </summary>
         public void Prepare()
         {
-            isPrepared = true;
         }
 
         public void Play()
