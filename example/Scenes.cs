@@ -12,8 +12,8 @@ public static class Scenes
     /// <summary>
     /// The marker server stand-in's addresses.
     /// </summary>
-    public const string WebService = "http://localhost/ZIRA/markers.json";
-    public const string ServerFolderFsets = "http://localhost/ZIRA/fsets/";
+    const string WebService = "http://localhost/ZIRA/markers.json";
+    const string ServerFolderFsets = "http://localhost/ZIRA/fsets/";
 
     public static void Build(string scene)
     {
