@@ -29,6 +29,10 @@ public class EatingBrainsMinigame : MonoBehaviour
     const int TimeToClean = 20;
     private float _timeAcum;
 
+    /// <summary>
+    /// Where the acid mask stands before a round moves it offscreen.
+    /// </summary>
+    private Vector3 _maskStartPosition;
     
 
 
@@ -90,6 +94,7 @@ public class EatingBrainsMinigame : MonoBehaviour
     void Start()
     {
         Skeleton = GetComponent<SkeletonAnimation>();
+        _maskStartPosition = AcidFillController.imgMask.transform.position;
     }
 
     public void InitGame()
@@ -97,6 +102,7 @@ public class EatingBrainsMinigame : MonoBehaviour
         _timeAcum = TimeToClean;
         TopBar.Init(TimeToClean, TimeToClean, null);
 
+        AcidFillController.imgMask.transform.position = _maskStartPosition;
         AcidFillController.gameObject.SetActive(true);
    
         CountBrainsEaten = 0;

@@ -392,7 +392,7 @@ public class MarkersController : MonoBehaviour
         {
             yield return www; // this will download the file
 
-            if (!string.IsNullOrEmpty(www.error) && (string.IsNullOrEmpty(www.text) || www.text.Contains("Not Found")))
+            if (!string.IsNullOrEmpty(www.error))
             {
                 AddDebugText("Error downloading " + marker.markerCode + ": " + www.error);
 

@@ -60,7 +60,7 @@ public class VideoDownloadManager : MonoBehaviour {
         {
             yield return www; // this will download the file
 
-            if (!string.IsNullOrEmpty(www.error) && (string.IsNullOrEmpty(www.text) || www.text.Contains("Not Found")))
+            if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.Log("Error downloading " + marker.markerCode + ": " + www.error);
 

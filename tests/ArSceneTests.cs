@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -91,6 +92,19 @@ public class ArSceneTests
         string output = player.Play("GameRA", "wait 0.1", "marker show CARD_02", "wait 0.3");
 
         Assert.Contains("Error downloading CARD_02: 404 Not Found", output);
+        Assert.False(File.Exists(player.DataFile("CARD_02.mp4")));
+    }
+
+    [Fact]
+    public void ServerErrorPageIsNotSavedAsTheVideo()
+    {
+        using var player = new Player();
+        player.Sync();
+        using IDisposable fault = Player.ServerError("/ZIRA/videos/");
+
+        string output = player.Play("GameRA", "wait 0.1", "marker show CARD_02", "wait 0.3");
+
+        Assert.Contains("Error downloading CARD_02: 500 Internal Server Error", output);
         Assert.False(File.Exists(player.DataFile("CARD_02.mp4")));
     }
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -93,6 +94,19 @@ public class MainMenuTests
         Assert.False(player.Database.Find("CARD_02").fset3Downloaded);
         Assert.Contains("Scene loaded: GameRA", output);
         Assert.DoesNotContain("tag=CARD_02", output);
+    }
+
+    [Fact]
+    public void ServerErrorPageIsNotSavedAsACardFile()
+    {
+        using var player = new Player();
+        using IDisposable fault = Player.ServerError("/ZIRA/fsets/");
+
+        string output = player.Sync();
+
+        Assert.Contains("Cannot download file: http://localhost/ZIRA/fsets/CARD_01.iset", output);
+        Assert.All(player.Database.arrMarkers, marker => Assert.False(marker.MarkerDownloaded));
+        Assert.False(File.Exists(player.DataFile("CARD_01.iset")));
     }
 
     [Fact]

@@ -2,7 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +75,29 @@ public sealed class Player : IDisposable
         MarkersList list = JsonUtility.FromJson<MarkersList>(File.ReadAllText(ServerFile("markers.json")));
         change(list);
         File.WriteAllText(ServerFile("markers.json"), JsonUtility.ToJson(list));
+    }
+
+    /// <summary>
+    /// A server fault: until disposed, every request under the path (as "/ZIRA/fsets/") is answered
+    /// 500 with a page of its own.
+    /// </summary>
+    public static IDisposable ServerError(string path)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://localhost" + path);
+        listener.Start();
+        byte[] page = Encoding.UTF8.GetBytes("<h1>Internal Server Error</h1>");
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                context.Response.StatusCode = 500;
+                context.Response.OutputStream.Write(page);
+                context.Response.Close();
+            }
+        });
+        return listener;
     }
 
     public string DataFile(string name)

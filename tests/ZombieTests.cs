@@ -70,7 +70,7 @@ public class ZombieTests
 
         string output = player.Play("MinigameZombief", new[] { "wait 0.1", "send ZombieffUI Plate_Click", "wait 0.6" }
             .Concat(Repeat(30, "enter Mouth", "exit Mouth")).Concat(new[] { "show TxtBrains", "show AcidMask" })
-            .Concat(Repeat(30, "enter Mouth", "exit Mouth")).Concat(new[] { "wait 0.1", "show Zombie", "wait 0.9", "show AcidMask", "wait 0.5", "show AcidFill", "show AcidMask" }).ToArray());
+            .Concat(Repeat(30, "enter Mouth", "exit Mouth")).Concat(new[] { "wait 0.1", "show Zombie", "wait 0.9", "show AcidMask", "wait 0.5", "show AcidFill", "show AcidMask", "send ZombieffUI Plate_Click", "wait 0.1", "show AcidMask" }).ToArray());
 
         Assert.Contains("text=\"30\"", Player.Shown(output, "TxtBrains").Single());
         string[] mask = Player.Shown(output, "AcidMask");
@@ -79,6 +79,7 @@ public class ZombieTests
         Assert.DoesNotContain("position=(0, 0, 0)", mask[1]);
         Assert.StartsWith("AcidFill active=False", Player.Shown(output, "AcidFill").Single());
         Assert.Contains("position=(1728, 1512, 0)", mask[2]);
+        Assert.Contains("position=(0, 0, 0)", mask[3]);
     }
 
     [Fact]
