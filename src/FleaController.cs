@@ -38,6 +38,8 @@ public class FleaController : MonoBehaviour
 
     public void InitFlea()
     {
+        // A flea still alive has a jump pending; it is dropped so only the new one is scheduled.
+        CancelInvoke();
         gameObject.SetActive(true);
         float size = Random.Range(SizeFrom, SizeTo);
         gameObject.transform.localScale = new Vector3(size, size, size);

@@ -39,8 +39,8 @@ public class TestAppFirstInstallation : BaseTest
         AddDebugText(!File.Exists(fset) ? "No existe el archivo fset para el unico marcador existente" : string.Empty);
         AddDebugText(!File.Exists(fset3) ? "No existe el archivo fset3 para el unico marcador existente" : string.Empty);
         AddDebugText(!File.Exists(iset) ? "No existe el archivo iset para el unico marcador existente" : string.Empty);
-        // Index 0 is valid only when the length check above passed.
-        AddDebugText(!GetMarkersDB().arrMarkers[0].MarkerDownloaded ? "El marcador deberia estar marcado como completo" : string.Empty);
+        // An empty list is already reported by the length check above.
+        AddDebugText(GetMarkersDB().arrMarkers.Length > 0 && !GetMarkersDB().arrMarkers[0].MarkerDownloaded ? "El marcador deberia estar marcado como completo" : string.Empty);
 
         AddDebugText("Tests ejecutado!");
         CleanFiles();

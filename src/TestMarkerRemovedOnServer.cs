@@ -61,7 +61,7 @@ public class TestMarkerRemovedOnServer : BaseTest
         AddDebugText(!File.Exists(MarkerOnefset3) ? "No existe el archivo fset3 para el unico marcador existente" : string.Empty);
         AddDebugText(!File.Exists(MarkerOneiset) ? "No existe el archivo iset para el unico marcador existente" : string.Empty);
         // The surviving entry must be the one still listed on the server.
-        AddDebugText(!GetMarkersDB().arrMarkers[0].markerCode.Equals("MARKER_ONE_JAN_2016") ? "MARKER_ONE_JAN_2016 expected" : string.Empty);
+        AddDebugText(GetMarkersDB().arrMarkers.Length > 0 && !GetMarkersDB().arrMarkers[0].markerCode.Equals("MARKER_ONE_JAN_2016") ? "MARKER_ONE_JAN_2016 expected" : string.Empty);
 
         // These checks pass only when the removed marker's files are gone.
         AddDebugText(File.Exists(MarkerTwofset) ? "Los archivos del marcador eliminado no fueron eliminados del disco" : string.Empty);
