@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour {
                 arMarker.NFTDataName = marker.markerCode;
             
                 // Create New MarkerContent
-                GameObject markerContent = Instantiate(MarkerPrefab, SceneRoot.transform) as GameObject;
+                GameObject markerContent = Instantiate(MarkerPrefab, SceneRoot.transform);
                 markerContent.name = "Marker_" + marker.markerCode;
                 ARTrackedObject arTrackedObject = markerContent.GetComponent<ARTrackedObject>();
                 arTrackedObject.eventReceiver = markerEvents.gameObject;

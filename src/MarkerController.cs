@@ -38,7 +38,7 @@ public class MarkerController : MonoBehaviour
         yield return new WaitForEndOfFrame();
         video.gameObject.SetActive(false);
 
-        Vector3 localScale = new Vector3(video.transform.localScale.x, video.transform.localScale.y, video.transform.localScale.z);
+        Vector3 localScale = video.transform.localScale;
         // Integer or float division depends on the type of NFTWidth. The width is scaled down to a
         // fifth of the scale that SetVideo uses (width / 10 * 0.2).
         localScale.x = arMarker.NFTWidth / 10 * 0.2f;
@@ -91,7 +91,7 @@ public class MarkerController : MonoBehaviour
         video.Prepare();
         video.Play();
 
-        Vector3 localScale = new Vector3(video.transform.localScale.x, video.transform.localScale.y, video.transform.localScale.z);
+        Vector3 localScale = video.transform.localScale;
         // Width and height are each divided by 10, so a 200 by 100 marker gives a scale of x = 20
         // and z = 10.
         localScale.x = arMarker.NFTWidth / 10;

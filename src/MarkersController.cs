@@ -52,7 +52,7 @@ public class MarkersController : MonoBehaviour
         {
             if (CurrentDownloadingState == DownloadingStates.DOWNLOADING)
             {
-                float progress = (float)Math.Abs(filesToDownload.Count - totalFilesToDownload) / (float)totalFilesToDownload;
+                float progress = (float)Math.Abs(filesToDownload.Count - totalFilesToDownload) / totalFilesToDownload;
                 Debug.Log("Porcentaje: " + progress);
                 return progress;
             }
@@ -65,8 +65,8 @@ public class MarkersController : MonoBehaviour
 
     // Internal Vars
     int totalFilesToDownload;
-    System.Collections.ArrayList markersToDownload = new System.Collections.ArrayList();
-    System.Collections.ArrayList filesToDownload = new System.Collections.ArrayList();
+    ArrayList markersToDownload = new ArrayList();
+    ArrayList filesToDownload = new ArrayList();
 
     void Awake()
     {
@@ -211,7 +211,7 @@ public class MarkersController : MonoBehaviour
             }
 
             // Analize what Markers are not present in the json, and remove its files
-            System.Collections.ArrayList updatedMarkersList = new System.Collections.ArrayList();
+            ArrayList updatedMarkersList = new ArrayList();
             foreach (MarkerInfo dbMarker in dbMarkersList.arrMarkers)
             {
                 MarkerInfo jsonMarker = jsonMarkersList.Find(dbMarker.markerCode);

@@ -19,12 +19,12 @@ public class VideoDownloadManager : MonoBehaviour {
     public onVideoDownloadFinish OnVideoDownloadFinish;
     public onVideoDownloadError OnVideoDownloadError;
 
-    System.Collections.ArrayList arrVideosDownloading;
+    ArrayList arrVideosDownloading;
 
     VideoDownloadManager()
     {
         Instance = this;
-        arrVideosDownloading = new System.Collections.ArrayList();
+        arrVideosDownloading = new ArrayList();
     }
 
     /// <summary>
