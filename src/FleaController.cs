@@ -78,8 +78,8 @@ public class FleaController : MonoBehaviour
             // Takes about 0.8 s. The curve should return to 0 at 1 so the flea lands where it
             // started.
             float percentaje = _timeAcumToJump / _timeToJump;
-            float _distanceAcumToJump = _distanceToJump * jumpCurve.Evaluate(percentaje);
-            rec.position = new Vector3(_posOriginal.x, _posOriginal.y + _distanceAcumToJump, _posOriginal.z);
+            float distanceAcumToJump = _distanceToJump * jumpCurve.Evaluate(percentaje);
+            rec.position = new Vector3(_posOriginal.x, _posOriginal.y + distanceAcumToJump, _posOriginal.z);
 
             if (percentaje >= 1)
             {

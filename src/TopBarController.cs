@@ -58,10 +58,10 @@ public class TopBarController : MonoBehaviour
     /// <summary>
     /// Sets the fields directly, so neither the fill nor the callback is triggered.
     /// </summary>
-    public void Init(float ActualValue, float MaxValue,Action onBarComplete)
+    public void Init(float actualValue, float maxValue,Action onBarComplete)
     {
-        _actualValue = ActualValue;
-        _maxValue = MaxValue;
+        _actualValue = actualValue;
+        _maxValue = maxValue;
         this.onBarComplete = onBarComplete;
     }
 
