@@ -4,8 +4,8 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The AR scene: its start (J5), video cards (J6), minigame cards (J7), the instructions (J8) and
-/// the way back to the menu (J9).
+/// The AR scene: its start, video cards, minigame cards, the instructions and the way back to the
+/// menu.
 /// </summary>
 public class ArSceneTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The Franky scene: the lever's shock stages (J15) and the style button (J16).
+/// The Franky scene: the lever's shock stages and the style button.
 /// </summary>
 public class FrankyTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The four in-app checks of the marker sync (J17), against the server stand-in's lists.
+/// The four in-app checks of the marker sync, against the server stand-in's lists.
 /// </summary>
 public class InAppChecksTests
 {

@@ -4,8 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The main menu: the marker sync (J1), the Play button (J2), the message panel (J3) and the debug
-/// listing (J4).
+/// The main menu: the marker sync, the Play button, the message panel and the debug listing.
 /// </summary>
 public class MainMenuTests
 {

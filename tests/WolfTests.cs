@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The wolf scene: the flea game (J10) and the brush game (J11).
+/// The wolf scene: the flea game and the brush game.
 /// </summary>
 public class WolfTests
 {

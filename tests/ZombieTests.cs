@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The zombie scene: the brain drag game (J12), the wheel's acid game (J13) and the plate game (J14).
+/// The zombie scene: the brain drag game, the wheel's acid game and the plate game.
 /// </summary>
 public class ZombieTests
 {
