@@ -32,7 +32,7 @@ public class MarkerEvents : MonoBehaviour {
             return;
         }
 
-        Scanner.gameObject.SetActive(false);
+        Scanner.SetActive(false);
 
         // Obtenemos el marker
         GameObject markerGO = GameObject.Find("Marker_" + marker.Tag);
@@ -45,7 +45,7 @@ public class MarkerEvents : MonoBehaviour {
 
     void OnMarkerLost(ARMarker marker)
     {
-        Scanner.gameObject.SetActive(true);
+        Scanner.SetActive(true);
         audioSource.Stop();
     }
 
